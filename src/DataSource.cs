@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Android.Graphics;
 using Polenter.Serialization;
 using Android.Content.Res;
 using System.IO;
 using Android.App;
 using Android.Content;
-using Android.Util;
 
 namespace PractiseMusicAnd
 {

@@ -150,6 +150,7 @@ namespace PractiseMusicAnd
         TipusDePractica tipusDePractica;
         TipusEscala escalaSeleccionada;
         bool keyEscPressed=false;
+        bool keySpacePressed=false;
 
         ButtonGroup CreditsButons;
         ButtonGroup IniciButons;
@@ -358,6 +359,7 @@ namespace PractiseMusicAnd
             notaok = Content.Load<Texture2D>("Images\\notaok");
             star = Content.Load<Texture2D>("Images\\star");
             star2 = Content.Load<Texture2D>("Images\\star2");
+            star3 = Content.Load<Texture2D>("Images\\star3");
             back = Content.Load<Texture2D>("Images\\back");
             heart = Content.Load<Texture2D>("Images\\heart");
             claudeSol = Content.Load<Texture2D>("Images\\ClaudeSol");
@@ -855,7 +857,7 @@ namespace PractiseMusicAnd
                 {
                     fase = FaseAnterior;
                 }
-                if (Keyboard.GetState().IsKeyDown(Keys.Space))
+                if (Keyboard.GetState().IsKeyDown(Keys.Space) && !keySpacePressed)
                 {
                     playing = !playing;
                     
@@ -869,6 +871,7 @@ namespace PractiseMusicAnd
                     delta = new Vector2(10, 0);
                 }
             }
+            keySpacePressed = Keyboard.GetState().IsKeyDown(Keys.Space);
             // True only on the frame the button goes down, because mousepressed still holds the
             // previous frame.
             bool mousereleased = (!mousepressed && mouseState.LeftButton == ButtonState.Pressed);
@@ -1280,6 +1283,8 @@ namespace PractiseMusicAnd
         {
             fase = Fase.inici;
             playing = true;
+            // The key that brought the player back (Escape) must not also act on the menu.
+            IniciButons.ResetKeys();
         }
 
         /// <summary>

@@ -54,4 +54,11 @@ namespace PractiseMusicAnd
     /// Pairs a key with a clef flag; Claudesol true selects treble clef.
     /// </summary>
     struct ClauTo { public bool Claudesol; public Tone To; };
+    /// <summary>
+    /// The seven note names as Nota.valor holds them, from do (C) = 1 to si (B) = 7.
+    /// </summary>
+    public static class notaruixa
+    {
+        public const int do_i = 1, re = 2, mi = 3, fa = 4, sol = 5, la = 6, si = 7;
+    }
 }
