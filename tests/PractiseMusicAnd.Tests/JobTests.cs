@@ -176,8 +176,9 @@ namespace PractiseMusicAnd.Tests
             start.Environment["HOME"] = Driver.NewHome();
             using Process program = Process.Start(start);
 
+            // Escape is held for a tenth of a second, so that a frame sees it.
             for (int i = 0; i < 60 && !program.WaitForExit(500); i++)
-                Process.Start("xdotool", "key Escape").WaitForExit();
+                Process.Start("xdotool", "keydown Escape sleep 0.1 keyup Escape").WaitForExit();
 
             Assert.True(program.HasExited);
             Assert.Equal(0, program.ExitCode);
