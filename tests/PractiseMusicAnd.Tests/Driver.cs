@@ -39,6 +39,19 @@ namespace PractiseMusicAnd.Tests
             return home;
         }
 
+        /// <summary>
+        /// A new HOME whose scores.json holds the marks.
+        /// </summary>
+        public static string HomeWithScores(params Marca[] marks)
+        {
+            string home = NewHome();
+            UseHome(home);
+            var scores = new DataSource();
+            foreach (Marca mark in marks)
+                scores.addMarca(mark);
+            return home;
+        }
+
         public static void UseHome(string home) => Environment.SetEnvironmentVariable("HOME", home);
 
         public static void SetKeys(params Keys[] keys) =>

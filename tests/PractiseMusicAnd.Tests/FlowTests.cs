@@ -82,11 +82,9 @@ namespace PractiseMusicAnd.Tests
         [Fact]
         public void AWonLevelGoesOnToAnUnlockedNextLevel()
         {
-            string home = Driver.NewHome();
-            Driver.UseHome(home);
-            var scores = new DataSource();
-            scores.addMarca(new Marca(1, 3, true, 100, 10, 10, TipusDePractica.reading, 0, "Level 3 Sol", 20) { data = System.DateTime.Now.AddDays(-1) });
-            scores.addMarca(new Marca(2, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));   // level 1 is selected
+            string home = Driver.HomeWithScores(
+                new Marca(1, 3, true, 100, 10, 10, TipusDePractica.reading, 0, "Level 3 Sol", 20) { data = System.DateTime.Now.AddDays(-1) },
+                new Marca(2, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));   // level 1 is selected
             using var driver = new Driver(home);
             StartLevelOne(driver, Keys.D2);
 

@@ -126,12 +126,10 @@ namespace PractiseMusicAnd.Tests
         [Fact]
         public void StatisticsShowTheLastSessionThenTheTotalsThenTheMenu()
         {
-            string home = Driver.NewHome();
-            Driver.UseHome(home);
-            var scores = new DataSource();
-            scores.addMarca(new Marca(1, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));
-            scores.addMarca(new Marca(2, 1, false, 300, 8, 0, TipusDePractica.reading, 0, "Level 1 Fa", 8));
-            scores.addMarca(new Marca(2, 2, false, 200, 15, 5, TipusDePractica.reading, 0, "Level 2 Fa", 20));
+            string home = Driver.HomeWithScores(
+                new Marca(1, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8),
+                new Marca(2, 1, false, 300, 8, 0, TipusDePractica.reading, 0, "Level 1 Fa", 8),
+                new Marca(2, 2, false, 200, 15, 5, TipusDePractica.reading, 0, "Level 2 Fa", 20));
             using var driver = new Driver(home);
             var statistics = driver.Get<Estadistica>("estadistiques");
 
@@ -187,9 +185,7 @@ namespace PractiseMusicAnd.Tests
         [Fact]
         public void SavedScoresAreReadOnTheNextRun()
         {
-            string home = Driver.NewHome();
-            Driver.UseHome(home);
-            new DataSource().addMarca(new Marca(1, 3, true, 500, 18, 2, TipusDePractica.reading, 0, "Level 3 Sol", 20));
+            string home = Driver.HomeWithScores(new Marca(1, 3, true, 500, 18, 2, TipusDePractica.reading, 0, "Level 3 Sol", 20));
             using var driver = new Driver(home);
 
             driver.Press(Keys.D1);      // Practise

@@ -158,13 +158,13 @@ namespace PractiseMusicAnd.Tests
         [Fact]
         public void TheChartTotalsEachSessionOfTheChosenClefAndPractice()
         {
-            Driver.UseHome(Driver.NewHome());
+            Driver.HomeWithScores(
+                new Marca(1, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8),
+                new Marca(2, 1, true, 300, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8),
+                new Marca(2, 2, true, 200, 8, 0, TipusDePractica.reading, 0, "Level 2 Sol", 8),
+                new Marca(2, 1, false, 50, 8, 0, TipusDePractica.reading, 0, "Level 1 Fa", 8),
+                new Marca(3, 0, true, 40, 8, 0, TipusDePractica.scales, 0, "Scales C Major", 8));
             var scores = new DataSource();
-            scores.addMarca(new Marca(1, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));
-            scores.addMarca(new Marca(2, 1, true, 300, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));
-            scores.addMarca(new Marca(2, 2, true, 200, 8, 0, TipusDePractica.reading, 0, "Level 2 Sol", 8));
-            scores.addMarca(new Marca(2, 1, false, 50, 8, 0, TipusDePractica.reading, 0, "Level 1 Fa", 8));
-            scores.addMarca(new Marca(3, 0, true, 40, 8, 0, TipusDePractica.scales, 0, "Scales C Major", 8));
             var statistics = new Estadistica(null);
 
             statistics.RefreshData(scores, true, TipusDePractica.reading);
@@ -177,13 +177,11 @@ namespace PractiseMusicAnd.Tests
         [Fact]
         public void StarsComeFromTheBestScoreOfEachLevel()
         {
-            string home = Driver.NewHome();
-            Driver.UseHome(home);
-            var saved = new DataSource();
-            saved.addMarca(new Marca(1, 1, true, 100, 7, 3, TipusDePractica.reading, 0, "Level 1 Sol", 10));
-            saved.addMarca(new Marca(2, 1, true, 50, 10, 0, TipusDePractica.reading, 0, "Level 1 Sol", 10));
-            saved.addMarca(new Marca(3, 2, true, 0, 0, 0, TipusDePractica.reading, 0, "Level 2 Sol", 10));
-            saved.addMarca(new Marca(4, 3, false, 100, 10, 0, TipusDePractica.reading, 0, "Level 3 Fa", 10));
+            string home = Driver.HomeWithScores(
+                new Marca(1, 1, true, 100, 7, 3, TipusDePractica.reading, 0, "Level 1 Sol", 10),
+                new Marca(2, 1, true, 50, 10, 0, TipusDePractica.reading, 0, "Level 1 Sol", 10),
+                new Marca(3, 2, true, 0, 0, 0, TipusDePractica.reading, 0, "Level 2 Sol", 10),
+                new Marca(4, 3, false, 100, 10, 0, TipusDePractica.reading, 0, "Level 3 Fa", 10));
             using var driver = new Driver(home);
             var levels = driver.Get<SelectLevel>("selectLevel");
 
