@@ -731,7 +731,7 @@ namespace PractiseMusicAnd
                     estadistiques.RefreshData(datasource,claudesol,tipusDePractica);
                     estadistiques.RefreshDataPartida(datasource, numPartida);
                     fase = Fase.stadistiques;
-                    song.Clear();
+                    carregaMusicaFons();
                 }
                 
                 if (fase == Fase.guanya){

@@ -103,10 +103,11 @@ namespace PractiseMusicAnd.Tests
             for (int i = 0; i < 5; i++)
                 driver.Answer(Keys.B);  // the notes are C D E F G
             driver.FramesUntil(() => driver.Game.fase == Fase.perd);
-            Driver.SetKeys(Keys.Space);
-            driver.Frames(1);
+            driver.Press(Keys.Space);
+            driver.Frames(10);
 
-            Assert.Equal(Fase.stadistiques, driver.Game.fase);
+            Assert.Equal(Fase.stadistiques, driver.Game.fase);   // until the player taps
+            Assert.NotEmpty(driver.Song.notes);                  // over background music
             Marca saved = Assert.Single(Driver.SavedScores(home));
             Assert.Equal((0, 5), (saved.notesok, saved.notesko));
         }
