@@ -40,6 +40,12 @@ namespace PractiseMusicAnd
         string Title { get; set; }
         int TitlePosition { get; set; }
         int Rows { get; set; }
+        /// <summary>
+        /// Counts the game's frames, so a group not updated on the frame before knows it has just
+        /// appeared.
+        /// </summary>
+        public static long Frame;
+        long updatedFrame = -1;
 
         /// <summary>
         /// Clears every released flag, so a key already held when the group appears does nothing
@@ -61,6 +67,7 @@ namespace PractiseMusicAnd
             isdpadrightselected = false;
             isdpadupselected = false;
             isdpaddownselected = false;
+            Buttons.ForEach(button => button.keyup = false);
         }
         public ButtonGroup(Color color, Color selectedColor,
             int rows)
@@ -102,6 +109,9 @@ namespace PractiseMusicAnd
                                   GamePadState gstate,
                                   bool isButtonAPressed)
         {
+            if (updatedFrame < Frame - 1)
+                ResetKeys();
+            updatedFrame = Frame;
             float py = 0, px = 0;
             // Counts only the frame the left button goes from released to pressed; the caller
             // keeps mousepressed, because the reassignment below never reaches it.

@@ -453,6 +453,7 @@ namespace PractiseMusicAnd
         }
         protected override void Update(GameTime gameTime)
         {
+            ButtonGroup.Frame++;
             // Outside the gameplay phases, the pressed state follows the current button directly.
             // During gameplay, ComprobarResposta keeps these flags for edge detection instead.
             if (fase != Fase.joc && fase != Fase.practicarsong)
@@ -1283,8 +1284,6 @@ namespace PractiseMusicAnd
         {
             fase = Fase.inici;
             playing = true;
-            // The key that brought the player back (Escape) must not also act on the menu.
-            IniciButons.ResetKeys();
         }
 
         /// <summary>

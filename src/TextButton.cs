@@ -21,7 +21,7 @@ namespace PractiseMusicAnd
         private SpriteFont spritefont { get; set; }
         private bool selected { get; set; }
         private Keys key { get; set; }
-        private bool keyup { get; set; }
+        public bool keyup { get; set; }
 
         public delegate int GetStars(string songname);
         public delegate Task action(object sender);

@@ -6,7 +6,7 @@ namespace PractiseMusicAnd.Tests
 {
     /// <summary>
     /// The branches of the practice screens: locked levels, keys with a signature, the end of a
-    /// level or a scale.
+    /// level or a scale; and a key held across screens.
     /// </summary>
     public class FlowTests
     {
@@ -28,6 +28,18 @@ namespace PractiseMusicAnd.Tests
         }
 
         static CustomMessageBox MessageBox(Driver driver) => driver.Get<CustomMessageBox>("customMessageBox");
+
+        [Fact]
+        public void AKeyHeldAsAPersonPressesItActsOnlyOnceOnAScreenShownAgain()
+        {
+            using var driver = new Driver();
+            foreach (Keys key in new[] { Keys.D2, Keys.Down, Keys.Enter, Keys.Escape, Keys.D2 })
+                driver.Hold(6, key);    // Songs, Song pack 2's list, the menu, Songs again
+
+            Assert.Equal(Fase.selectSongPack, driver.Game.fase);
+            driver.Hold(6, Keys.Enter);
+            Assert.Equal(Fase.song2, driver.Game.fase);
+        }
 
         [Fact]
         public void ALockedLevelShowsItsMessage()
