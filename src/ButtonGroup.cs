@@ -92,9 +92,9 @@ namespace PractiseMusicAnd
             {
                 Color color;
                 if (i == SelectedButton)
-                    color = Color.DarkOrange;
+                    color = SelectedColor;
                 else
-                    color = Color.DarkOliveGreen;
+                    color = Color;
                 Buttons[i].Draw(spriteBatch, c, color, blank);
             }
         }

@@ -69,8 +69,6 @@ namespace PractiseMusicAnd
             catch (Exception ex)
             {
                 var x = ex.Message;
-                // A failed save also empties the in-memory list.
-                _marques = new List<Marca>();
             }
         }
 

@@ -93,12 +93,11 @@ namespace PractiseMusicAnd
             string[] paraulas = text.Split(' ');
             int i = 0;
             int amplitud = 0;
-            // Fills up to 780 px wide; a single word wider than that is never consumed and comes
-            // back as the remainder.
+            // Fills up to 780 px wide; a single word wider than that gets a line of its own.
             while (i < paraulas.Count() && amplitud < 780)
             {
                 amplitud = (int)spFont.MeasureString(escrit + paraulas[i]).X;
-                if (amplitud < 780)
+                if (amplitud < 780 || escrit == "")
                 {
                     escrit = escrit + paraulas[i] + " ";
                     i++;
@@ -119,8 +118,6 @@ namespace PractiseMusicAnd
             // Line step is the height of "A" plus 10 px.
             int pasVertical = (int)(spFont.MeasureString("A").Y + 10);
             text = retallatext(text, y, spFont, spriteBatch);
-            // If a word is wider than the line, the remainder never shrinks and this loop does not
-            // end.
             while (text != "")
             {
                 y = y + (int)(pasVertical);

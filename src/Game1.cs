@@ -968,7 +968,8 @@ namespace PractiseMusicAnd
                             if(notavermella!=null && notes[i] != notavermella)
                                 notesok.Add(notes[i]);
 
-                            notes.Remove(notes[i]);
+                            notes.Remove(notes[i--]);
+                            continue;
                         }
                         notes[i].posicio -= velocitat * factorvelocitat;
                     }
@@ -1017,7 +1018,7 @@ namespace PractiseMusicAnd
                     notesok[i].posicio -= velocitat * factorvelocitat;
                 }
                 else
-                    notesok.RemoveAt(0);
+                    notesok.RemoveAt(i--);
             }
             
             for (int i = 0; i < notesko.Count; i++)
@@ -1038,7 +1039,7 @@ namespace PractiseMusicAnd
                     notesko[i].posicio -= increment * factorvelocitat;
                 }
                 else
-                    notesko.RemoveAt(0);
+                    notesko.RemoveAt(i--);
             }
             GestioGamePad();
         }
@@ -1452,7 +1453,6 @@ namespace PractiseMusicAnd
                 await carregaFitxer(currentfile, !acompanyament);
                 song.Titol = titol;
                 totalnotes = song.ObtenirNotes(true).Count();
-                requisits = totalnotes / 2;
                 score = 0;
                 fallos = 0;
                 stars = 0;
@@ -1478,6 +1478,7 @@ namespace PractiseMusicAnd
                 // Totals count only the player's staff, so progress and requisits match what must
                 // be answered.
                 totalnotes = song.ObtenirNotes(true).Where(o=>o.staff==mainstaff).Count();
+                requisits = totalnotes / 2;
             }
         }
 

@@ -651,7 +651,7 @@ namespace PractiseMusicAnd
             if (!nota.activa)
             {
                 //mirem si hem de parar una nota
-                var playingNota = playingNotes.FirstOrDefault(t => t.Id == nota.id);
+                var playingNota = playingNotes.LastOrDefault(t => t.Id == nota.id);
                 // A release with no matching sound, for example one that already finished and was
                 // cleaned up, is ignored.
                 if (playingNota != null)

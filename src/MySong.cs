@@ -125,7 +125,7 @@ namespace PractiseMusicAnd
 								lastRepeatMeasure = 0;
 							}
 						}
-						if(barline.ending!=null &&barline.ending.number==1){
+						if(barline.ending!=null &&barline.ending.number==1 && barline.ending.type=="start"){
 							lastRepeatMeasure = measure.Number-1;
 						}
 					}
@@ -298,8 +298,8 @@ namespace PractiseMusicAnd
 	    	int[] escala060 = {2,2,1,2,2,2,1};
 	    	int[] escalamenor = {2,1,2,2,1,2,2};
 	    	int[] bluesPentagon ={3,2,1,1,3,2};
-	    	int[] pentagonaMajor = {3,2,2,3,2};
-	    	int[] pentagonmenor ={2,2,3,2,3 };
+	    	int[] pentagonaMajor = {2,2,3,2,3};
+	    	int[] pentagonmenor ={3,2,2,3,2 };
 	    	switch (tipusEscala){
 	    		case TipusEscala.Major:	notaCombinacio = escala060; break;
 	    		case TipusEscala.Minor: notaCombinacio = escalamenor;break;

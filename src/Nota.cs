@@ -83,10 +83,10 @@ namespace PractiseMusicAnd
             // case, leaving valor and alteracio at 0.
             if (semito > 12)
             {
-                // The octave step below reads semito after the modulo, so it always adds exactly
-                // 1; 13 becomes C one octave up, but 25 also moves up only one.
-                semito = semito % 12;
-                octava = 1 + octava + semito / 12;
+                // Each whole twelve above 1 is an octave up: 13 becomes C one octave up, 24 B one
+                // octave up and 25 C two octaves up.
+                octava = octava + (semito - 1) / 12;
+                semito = (semito - 1) % 12 + 1;
             }
 
             this.octava = octava;
@@ -265,6 +265,7 @@ namespace PractiseMusicAnd
             octava = pnota.octava;
             duracio = pnota.duracio;
             posicio = pnota.posicio;
+            posiciofinal = pnota.posiciofinal;
             velocitat = pnota.velocitat;
             staff = pnota.staff;
             type = pnota.type;
@@ -402,7 +403,7 @@ namespace PractiseMusicAnd
         public Nota IncrementaSemitons(int semitons)
         {
             // A result above 12 is passed on to the semitone constructor, which wraps it into the
-            // next octave.
+            // octaves above.
             return new Nota(ValorNumeric() + semitons, octava);
         }
 

@@ -141,10 +141,10 @@ namespace PractiseMusicAnd
                 {
                     position.X = 250 + nota.posicio - cursor;
                 }
-                int offset = 136;
+                int offset = 136 + (int)(staves - 1) * 125;
                 // Each step of valor raises the note by espai. Example: valor 1, octava 3, no
                 // transpose, staves 1 gives Y = 136 - 10 = 126.
-                position.Y = offset - (nota.valor) * espai - (nota.octava + transpose - 3) * 7 * espai +(staves-1)*125;
+                position.Y = offset - (nota.valor) * espai - (nota.octava + transpose - 3) * 7 * espai;
                 Vector2 origin = new Vector2(negra.Width / 2, negra.Height / 2);
 
                 Color noteColor;

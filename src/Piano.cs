@@ -109,9 +109,9 @@ namespace PractiseMusicAnd
             {
                 multioctaba = 100;
             }
-            // The split at 388 is in unscaled coordinates. On the upper keyboard, 388 lies past
-            // its band, so that keyboard always uses the black-key table.
-            if (p.Y < yscale(388, scaling))
+            // Above the split each keyboard has its black keys: 174 on the upper keyboard, 388 on
+            // the lower one, 118 below the top of each band.
+            if (p.Y < yscale(multioctaba == 100 ? 388 : 174, scaling))
             {
                 l= teclesdalt;
             }

@@ -17,7 +17,7 @@ namespace PractiseMusicAnd
         public PlayingNote(SoundEffect nota, long pvalorNota)
         {
             // The id is not unique by construction: two notes with the same id both stay in the
-            // list, and lookups find the first.
+            // list, and a release finds the last one started.
             Id = pvalorNota;
             soundInstance = nota.CreateInstance();
         }

@@ -116,8 +116,8 @@ namespace PractiseMusicAnd
             }
 
             // Scrolls so the selected level's column sits near the left edge; level 9 with 7
-            // columns gives column 1, so deltax is -135.
-            deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+            // columns gives column 1, so deltax is -260, one column pitch.
+            deltax = (((selectedLevel - 1) % (columnes)) * -260);
 
             scores.Clear();
             for (int i = 0; i < totalnivells; i++)
@@ -195,7 +195,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel -= columnes;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isthumbstickupselected = gState.ThumbSticks.Left.Y > 0.5;
@@ -209,7 +209,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel += columnes;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isthumbstickdownselected = gState.ThumbSticks.Left.Y < -0.5;
@@ -224,7 +224,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel -= 1;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isthumbstickleftselected = (gState.ThumbSticks.Left.X < -0.5);
@@ -238,7 +238,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel += 1;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isthumbstickrightselected = (gState.ThumbSticks.Left.X > 0.5);
@@ -256,7 +256,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel -= columnes;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isdpadupselected = (gState.DPad.Up == ButtonState.Pressed);
@@ -269,7 +269,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel += columnes;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isdpaddownselected = (gState.DPad.Down == ButtonState.Pressed);
@@ -283,7 +283,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel -= 1;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isdpadleftselected = (gState.DPad.Left == ButtonState.Pressed);
@@ -297,7 +297,7 @@ namespace PractiseMusicAnd
                         {
                             selectedLevel += 1;
                         }
-                        deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                        deltax = (((selectedLevel - 1) % (columnes)) * -260);
                     }
                 }
                 isdpadrightselected = (gState.DPad.Right == ButtonState.Pressed);
@@ -348,7 +348,7 @@ namespace PractiseMusicAnd
                 {
                     selectedLevel += 1;
                 }
-                deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                deltax = (((selectedLevel - 1) % (columnes)) * -260);
                 keyrightpressed = true;
             }
 
@@ -358,7 +358,7 @@ namespace PractiseMusicAnd
                 {
                     selectedLevel -= 1;
                 }
-                deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                deltax = (((selectedLevel - 1) % (columnes)) * -260);
                 keyleftpressed = true;
             }
 
@@ -369,7 +369,7 @@ namespace PractiseMusicAnd
                     selectedLevel -= columnes;
                 }
 
-                deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                deltax = (((selectedLevel - 1) % (columnes)) * -260);
                 keyUppressed = true;
             }
 
@@ -379,7 +379,7 @@ namespace PractiseMusicAnd
                 {
                     selectedLevel += columnes;
                 }
-                deltax = (((selectedLevel - 1) % (columnes)) * -Vertical_Space);
+                deltax = (((selectedLevel - 1) % (columnes)) * -260);
                 keyDownpressed = true;
             }
 

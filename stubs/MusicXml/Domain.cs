@@ -107,6 +107,10 @@ namespace MusicXml.Domain
     public class Ending
     {
         public int number { get; set; }
+        /// <summary>
+        /// "start", "stop" or "discontinue".
+        /// </summary>
+        public string type { get; set; }
     }
 
     public class Direction

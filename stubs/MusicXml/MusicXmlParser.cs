@@ -110,7 +110,8 @@ namespace MusicXml
                 // An ending may name several passes ("1, 2"); the first is kept.
                 ending = ending == null ? null : new Ending
                 {
-                    number = int.Parse(((string)ending.Attribute("number")).Split(',')[0])
+                    number = int.Parse(((string)ending.Attribute("number")).Split(',')[0]),
+                    type = (string)ending.Attribute("type")
                 }
             };
         }

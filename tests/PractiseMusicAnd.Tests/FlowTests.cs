@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -56,6 +58,19 @@ namespace PractiseMusicAnd.Tests
         }
 
         [Fact]
+        public void ALevelInTheLastColumnIsScrolledIntoView()
+        {
+            using var driver = new Driver();
+            driver.PressEach(Keys.D1, Keys.D2);     // Practise, treble clef
+
+            driver.PressEach(Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right);   // level 6
+
+            var levels = driver.Get<SelectLevel>("selectLevel");
+            Assert.Equal(6, (int)Driver.Get(levels, "selectedLevel"));
+            Assert.InRange((float)Driver.Get(levels, "deltax") + 40 + 5 * 260, 0, 800 - 200);
+        }
+
+        [Fact]
         public void AKeyWithASignatureAsksFirst()
         {
             using var driver = new Driver();
@@ -103,6 +118,34 @@ namespace PractiseMusicAnd.Tests
             WinLevel(driver);
 
             Assert.Equal((Fase.ajudaNotes, 2, 20), (driver.Game.fase, driver.Get<int>("level"), driver.Song.ObtenirNotes(true).Count));
+        }
+
+        [Fact]
+        public void ASongWithAccompanimentIsWonWithHalfOfThePlayersNotes()
+        {
+            // Two notes on the player's staff and four on the accompaniment's, the earliest of
+            // them at the end of the list.
+            var events = new[] { (1, 700, 1), (3, 900, 1), (5, 1100, 2), (6, 1200, 2), (7, 1300, 2), (1, 700, 2) }
+                .Select((n, id) => $"{{'id':{id},'valor':{n.Item1},'octava':4,'posicio':{n.Item2},'posiciofinal':{n.Item2 + 40},'velocitat':0.4,'activa':true,'staff':{n.Item3}}}," +
+                                   $"{{'id':{id},'valor':{n.Item1},'octava':4,'posicio':{n.Item2 + 40},'velocitat':0.4,'staff':{n.Item3}}}");
+            string file = Path.Combine(AppContext.BaseDirectory, "Assets", "Accompanied.pms");
+            File.WriteAllText(file, "{'notes':[" + string.Join(",", events) + "]}");
+            try
+            {
+                using var driver = new Driver();
+                driver.PressEach(Keys.D2, Keys.D1, Keys.Enter);     // Songs, pack 1, a song's preview
+                driver.Game.LoadSong("Accompanied.mxl", false).Wait();
+                driver.Press(Keys.D1);      // Practise
+
+                while (driver.RedNote != null)
+                    driver.Answer(Driver.KeysFor(driver.RedNote));
+                driver.FramesUntil(() => driver.Game.fase != Fase.practicarsong);
+                Assert.Equal(Fase.guanya, driver.Game.fase);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]

@@ -221,6 +221,12 @@ namespace PractiseMusicAnd.Tests
   <barline location='left'><ending number='2' type='start'/></barline>
   <forward><duration>2</duration></forward>
   <note><pitch><step>G</step><alter>1</alter><octave>4</octave></pitch><duration>2</duration><type>half</type></note>
+  <barline location='right'><ending number='2' type='discontinue'/></barline>
+ </measure>
+ <measure number='4'>
+  <barline location='left'><repeat direction='forward'/></barline>
+  <note><pitch><step>F</step><octave>4</octave></pitch><duration>2</duration><type>half</type></note>
+  <barline location='right'><repeat direction='backward'/></barline>
  </measure>
 </part>
 <part id='P2'>
@@ -240,8 +246,9 @@ namespace PractiseMusicAnd.Tests
                 "E 4 1260-1540 staff 1", "C 3 1260-1540 staff 2",                           // backup
                 "C 4 1540-1680 staff 1", "E 4 1540-1680 staff 1", "D 4 1680-1820 staff 1",  // repeat, first ending left out
                 "G# 4 2380-2660 staff 1",                                                   // second ending, after a forward
+                "F 4 2660-2940 staff 1", "F 4 2940-3220 staff 1",                           // a second repeat
                 "A 3 700-840 staff 1" }, events);                                           // second part
-            Assert.Equal(20, song.notes.Count);
+            Assert.Equal(24, song.notes.Count);
             Assert.Equal(("Test", "F", true), (song.Titol, song.To.nom, song.claudesol));
         }
 

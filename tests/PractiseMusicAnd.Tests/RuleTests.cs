@@ -1,6 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace PractiseMusicAnd.Tests
@@ -29,6 +34,8 @@ namespace PractiseMusicAnd.Tests
             Assert.Equal("B 4", Name(new Nota(12, 4)));
             Assert.Equal("C 5", Name(new Nota(13, 4)));
             Assert.Equal("G 4", Name(new Nota(NotaAnglesa.E, 0, 4).IncrementaSemitons(3)));
+            Assert.Equal("B 5", Name(new Nota(NotaAnglesa.B, 0, 4).IncrementaSemitons(12)));
+            Assert.Equal("C 6", Name(new Nota(25, 4)));
             Assert.Equal(24, new Nota(NotaAnglesa.C, 0, 1).ValorNumericAbsolut());
         }
 
@@ -85,8 +92,8 @@ namespace PractiseMusicAnd.Tests
             {
                 [TipusEscala.Major] = new[] { 2, 2, 1, 2, 2, 2, 1 },
                 [TipusEscala.Minor] = new[] { 2, 1, 2, 2, 1, 2, 2 },
-                [TipusEscala.PentatonicaMajor] = new[] { 3, 2, 2, 3, 2 },
-                [TipusEscala.PentatonicaMenor] = new[] { 2, 2, 3, 2, 3 },
+                [TipusEscala.PentatonicaMajor] = new[] { 2, 2, 3, 2, 3 },
+                [TipusEscala.PentatonicaMenor] = new[] { 3, 2, 2, 3, 2 },
                 [TipusEscala.Blues] = new[] { 3, 2, 1, 1, 3, 2 },
             };
             foreach (var (type, steps) in intervals)
@@ -137,6 +144,61 @@ namespace PractiseMusicAnd.Tests
             Assert.Equal((Sample("c6s"), 0f), Chosen(NotaAnglesa.D, -1, 6));
             Assert.Equal((Sample("g4s"), 0f), Chosen(NotaAnglesa.A, -1, 4));
             Assert.Null(Chosen(NotaAnglesa.E, 1, 4));
+        }
+
+        [Fact]
+        public void AReleaseFadesTheLatestSoundOfItsNote()
+        {
+            using var driver = new Driver();
+            var tools = driver.Get<MusicTools>("musictools");
+            var playing = (List<PlayingNote>)Driver.Get(tools, "playingNotes");
+            var note = new Nota(NotaAnglesa.C, 0, 4) { id = 99, activa = true };
+
+            tools.InterpretarNota(note);
+            tools.InterpretarNota(note);    // pressed again while it still sounds
+            tools.InterpretarNota(new Nota(note) { activa = false });
+
+            Assert.Equal(0.05f, playing.Last(p => p.Id == 99).soundInstance.Volume);
+        }
+
+        [Fact]
+        public void APointOnTheKeyboardsPicksTheKeyDrawnThere()
+        {
+            using var driver = new Driver();
+            object piano = driver.Get<object>("piano");
+            int Key(float x, float y) => (int)piano.GetType().GetMethod("teclaPulsada", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(piano, new object[] { new Vector2(x, y), false });
+
+            // C sharp among the black keys, D below them, on the upper keyboard, then the lower one.
+            Assert.Equal((2, 3, 102, 103), (Key(150, 150), Key(150, 220), Key(150, 360), Key(150, 420)));
+        }
+
+        [Fact]
+        public void AWordWiderThanTheLineGetsALineOfItsOwn()
+        {
+            using var driver = new Driver();
+            var font = driver.Game.Content.Load<SpriteFont>("Fonts\\LLetraNormal");
+            var batch = new SpriteBatch(driver.Game.GraphicsDevice);
+
+            batch.Begin();
+            int below = new DrawUtils().TreuLinia(new string('W', 80) + " end", 20, font, batch);
+            batch.End();
+
+            Assert.Equal(20 + 2 * (int)(font.MeasureString("A").Y + 10), below);
+        }
+
+        [Fact]
+        public async Task AScoreStaysInMemoryWhenTheFileCannotBeWritten()
+        {
+            string home = Driver.NewHome();
+            Directory.CreateDirectory(Path.Combine(home, "Documents", "scores.json"));
+            Driver.UseHome(home);
+            var scores = new DataSource();
+            await scores.GetMarques();
+
+            scores.addMarca(new Marca(1, 1, true, 100, 8, 0, TipusDePractica.reading, 0, "Level 1 Sol", 8));
+
+            Assert.Single(await scores.GetMarques());
         }
 
         [Fact]
