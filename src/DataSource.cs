@@ -96,7 +96,7 @@ namespace PractiseMusicAnd
             {
 
 
-                var a = _marques.Where(o => o.claudesol == clau && o.nivell<19 && o.nivell>0);
+                var a = _marques.Where(o => o.claudesol == clau && o.nivell<constants.LEVELSONGS && o.nivell>0);
                 if (a.Count() == 0) return 1;
                 return a.Max(o => o.nivell);
             }

@@ -742,7 +742,7 @@ namespace PractiseMusicAnd
                     
                     fase = Fase.triaNivell;
                 }else
-                    if (level != 19)
+                    if (level != constants.LEVELSONGS)
                     {
                         // With both clefs, each level is played in treble and then in bass before
                         // level increases.
@@ -953,7 +953,7 @@ namespace PractiseMusicAnd
                 Nota notavermella = notes.Where(o => o.staff == mainstaff && o.activa).OrderBy(o => o.posicio).FirstOrDefault();
                 // For levels below 8 and for songs, scrolling stops while the red note waits at
                 // x≤100. From level 8 on, notes keep moving regardless.
-                bool plusnotes = (level < 8 || level == 19);
+                bool plusnotes = (level < 8 || level == constants.LEVELSONGS);
                 
                 if ( (notavermella != null && notavermella.posicio>100) || (!plusnotes || notavermella == null))
                 {
@@ -1457,7 +1457,7 @@ namespace PractiseMusicAnd
                 fallos = 0;
                 stars = 0;
                 tick = 0;
-                level = 19;
+                level = constants.LEVELSONGS;
                 lives = 5;
                 velocitat = 2;
                 maxVelocitat = 2;
@@ -1818,7 +1818,7 @@ namespace PractiseMusicAnd
             spriteBatch.Draw(PantallaPrincipal, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             DrawUtils drawUtils = new DrawUtils (blank);
             drawUtils.rectangle(new Vector2(10, 10), new Vector2(789, 190), new Color(239, 237, 210),spriteBatch);
-            if (level != 19)
+            if (level != constants.LEVELSONGS)
             {
                 new DrawUtils().CenterText(Utils.GetString("CorrectAnswers") + " " + stars, 60, spriteBatch, spFont, Color.Red);
                 new DrawUtils().CenterText(Utils.GetString("Required") + " " + requisits, 120, spriteBatch, spFont, Color.Red);

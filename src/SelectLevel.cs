@@ -106,9 +106,9 @@ namespace PractiseMusicAnd
             List<Marca> marks = await ds.GetMarques();
             // Only levels 1..18 count when choosing which level to preselect; the most recent such
             // mark wins.
-            if ((from t in marks where t.claudesol == claudesol & t.nivell < 19 & t.nivell > 0 select (t)).Count() > 0)
+            if ((from t in marks where t.claudesol == claudesol & t.nivell < constants.LEVELSONGS & t.nivell > 0 select (t)).Count() > 0)
             {
-                selectedLevel = (from t in marks where t.claudesol == claudesol & t.nivell < 19 & t.nivell > 0 orderby t.data descending select t).First().nivell;
+                selectedLevel = (from t in marks where t.claudesol == claudesol & t.nivell < constants.LEVELSONGS & t.nivell > 0 orderby t.data descending select t).First().nivell;
             }
             else
             {
