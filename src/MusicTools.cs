@@ -175,25 +175,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC2, pitch: -1);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD2, pitch: -1);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE2, pitch: -1);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF2, pitch: -1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG2, pitch: -1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA2, pitch: -1);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB2, pitch: -1);
                             break;
                     }
@@ -203,19 +203,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soCsus2, pitch: -1);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus2, pitch: -1);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus2, pitch: -1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus2, pitch: -1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus2, pitch: -1);
                             break;
                     }
@@ -226,19 +226,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soCsus2, pitch: -1);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus2, pitch: -1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus2, pitch: -1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus2, pitch: -1);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus2, pitch: -1);
                             break;
                     }
@@ -251,25 +251,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC2, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD2, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE2, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF2, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG2, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA2, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB2, pitch: 0);
                             break;
                     }
@@ -277,19 +277,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soCsus2, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus2, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus2, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus2, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus2, pitch: 0);
                             break;
                     }
@@ -297,19 +297,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soCsus2, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus2, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus2, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus2, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus2, pitch: 0);
                             break;
                     }
@@ -321,25 +321,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC3, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD3, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE3, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF3, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG3, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA3, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB3, pitch: 0);
                             break;
                     }
@@ -347,19 +347,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soCsus3, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus3, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus3, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus3, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus3, pitch: 0);
                             break;
                     }
@@ -367,19 +367,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soCsus3, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus3, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus3, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus3, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus3, pitch: 0);
                             break;
                     }
@@ -391,25 +391,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC4, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD4, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE4, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF4, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG4, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA4, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB4, pitch: 0);
                             break;
                     }
@@ -417,19 +417,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soCsus4, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus4, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus4, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus4, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus4, pitch: 0);
                             break;
                     }
@@ -437,19 +437,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soCsus4, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus4, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus4, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus4, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus4, pitch: 0);
                             break;
                     }
@@ -461,25 +461,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC5, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD5, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE5, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF5, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG5, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA5, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB5, pitch: 0);
                             break;
                     }
@@ -487,19 +487,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soCsus5, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus5, pitch: 0);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus5, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus5, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus5, pitch: 0);
                             break;
                     }
@@ -507,19 +507,19 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soCsus5, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus5, pitch: 0);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus5, pitch: 0);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus5, pitch: 0);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus5, pitch: 0);
                             break;
                     }
@@ -533,25 +533,25 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 0)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             soNota = new SoNota(soundEffect: soC6, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soD5, pitch: 1);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soE5, pitch: 1);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soF5, pitch: 1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soG5, pitch: 1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soA5, pitch: 1);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soB5, pitch: 1);
                             break;
                     }
@@ -559,21 +559,21 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == 1)
                     switch (nota.valor)
                     {
-                        case 1:
+                        case notaruixa.do_i:
                             // C sharp 6 has its own sample, so it stays at pitch 0 unlike the
                             // other sharps of this octave.
                             soNota = new SoNota(soundEffect: soCsus6, pitch: 0);
                             break;
-                        case 2:
+                        case notaruixa.re:
                             soNota = new SoNota(soundEffect: soDsus5, pitch: 1);
                             break;
-                        case 4:
+                        case notaruixa.fa:
                             soNota = new SoNota(soundEffect: soFsus5, pitch: 1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soGsus5, pitch: 1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soAsus5, pitch: 1);
                             break;
                     }
@@ -581,21 +581,21 @@ namespace PractiseMusicAnd
                 if (nota.alteracio == -1)
                     switch (nota.valor)
                     {
-                        case 2:
+                        case notaruixa.re:
                             // D flat 6 is the same key as C sharp 6 and so uses that sample at
                             // pitch 0.
                             soNota = new SoNota(soundEffect: soCsus6, pitch: 0);
                             break;
-                        case 3:
+                        case notaruixa.mi:
                             soNota = new SoNota(soundEffect: soDsus5, pitch: 1);
                             break;
-                        case 5:
+                        case notaruixa.sol:
                             soNota = new SoNota(soundEffect: soFsus5, pitch: 1);
                             break;
-                        case 6:
+                        case notaruixa.la:
                             soNota = new SoNota(soundEffect: soGsus5, pitch: 1);
                             break;
-                        case 7:
+                        case notaruixa.si:
                             soNota = new SoNota(soundEffect: soAsus5, pitch: 1);
                             break;
                     }

@@ -639,14 +639,14 @@ namespace PractiseMusicAnd
 	   				alteracio = n.alteracio;
 	   		}
 	   		// From level 8 on, a chance of r.Next(level) above 5 adds an accidental. Even levels
-	   		// add sharps except on 3 and 7, and odd levels add flats except on 1 and 4.
+	   		// add sharps except on E and B, and odd levels add flats except on C and F.
 	   		if(level >7 && r.Next(level) >5){
 	   			if(level%2==0){
-	   				if(valor!=7 && valor !=3)
+	   				if(valor!=notaruixa.si && valor !=notaruixa.mi)
 	   					alteracio = 1;
 	   			}else{
 	   				switch(valor){
-	   					case 1: case 4: break;
+	   					case notaruixa.do_i: case notaruixa.fa: break;
 	   					default: alteracio = -1;break;
 	   				}
 	   			}

@@ -53,19 +53,19 @@ namespace PractiseMusicAnd
         {
             switch (nota.valor)
             {
-                case 1:
+                case notaruixa.do_i:
                     return notado;
-                case 2:
+                case notaruixa.re:
                     return notare;
-                case 3:
+                case notaruixa.mi:
                     return notami;
-                case 4:
+                case notaruixa.fa:
                     return notafa;
-                case 5:
+                case notaruixa.sol:
                     return notasol;
-                case 6:
+                case notaruixa.la:
                     return notala;
-                case 7:
+                case notaruixa.si:
                     return notasi;
             }
             return negra;
