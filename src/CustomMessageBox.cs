@@ -27,7 +27,7 @@ namespace PractiseMusicAnd
         public void Draw(SpriteBatch spritebatch, Color color, Texture2D blank)
         {
             DrawUtils du = new DrawUtils();
-            int y = du.TreuLinia(Title, 20, SpFont, spritebatch);
+            du.TreuLinia(Title, 20, SpFont, spritebatch);
             // The message always starts at y 200, whatever height the title needed.
             du.TreuLinia(Message, 200, SpFont, spritebatch);
             MessageButtons.Draw(spritebatch, color,blank);

@@ -47,8 +47,7 @@ namespace PractiseMusicAnd
                     _marques = (List<Marca>)serializer.Deserialize(stream);
                 }
             }
-            catch (Exception ex) {
-                var x = ex.Message;
+            catch (Exception) {
                 _marques = new List<Marca>();
             }
             
@@ -66,9 +65,8 @@ namespace PractiseMusicAnd
                     serializer.Serialize(_marques, stream);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var x = ex.Message;
             }
         }
 

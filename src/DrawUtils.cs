@@ -70,7 +70,7 @@ namespace PractiseMusicAnd
             messagelength = (int)messagemida.X;
 
             spritebatch.DrawString(spFont, message,
-                new Vector2((int)(xsize - messagelength) / 2, (int)(y)), color);
+                new Vector2((xsize - messagelength) / 2, y), color);
 
         }
 
@@ -109,7 +109,7 @@ namespace PractiseMusicAnd
             {
                 retall = retall + paraulas[i] + " ";
             }
-            spriteBatch.DrawString(spFont, escrit, new Vector2(20, (int)y), Color.LightYellow);
+            spriteBatch.DrawString(spFont, escrit, new Vector2(20, y), Color.LightYellow);
             return retall;
         }
 
@@ -120,7 +120,7 @@ namespace PractiseMusicAnd
             text = retallatext(text, y, spFont, spriteBatch);
             while (text != "")
             {
-                y = y + (int)(pasVertical);
+                y = y + pasVertical;
                 text = retallatext(text, y, spFont, spriteBatch);
             }
             // Returns the y just below the last line drawn.

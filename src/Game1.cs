@@ -1213,8 +1213,7 @@ namespace PractiseMusicAnd
         {
             reproduir(gameTime);
 
-            int selected = -1;
-                selected = selectTone.Update(ScalingFactor,ref mousepressed, mouseState, gamepadState, isButtonAPressed);
+            int selected = selectTone.Update(ScalingFactor,ref mousepressed, mouseState, gamepadState, isButtonAPressed);
                 if (selected == -2)
                 {
                     mousepressed = false;
@@ -1431,9 +1430,7 @@ namespace PractiseMusicAnd
         }
         public async Task<bool> LoadSong(string filename, bool OnlyOneStaff)
         {
-            bool resultat = await carregaFitxer(filename, OnlyOneStaff);
-
-            return resultat;
+            return await carregaFitxer(filename, OnlyOneStaff);
         }
         async Task accioAjudaNotesReady(Object sender)
         {
@@ -1731,8 +1728,7 @@ namespace PractiseMusicAnd
             if (mouseState.LeftButton == ButtonState.Pressed && !mousepressed)
             {
                 mousepressed = false;
-                Vector2 ntf = mouseState.Position.ToVector2();
-                force = teclaPulsada(ntf,true);
+                force = teclaPulsada(mouseState.Position.ToVector2(),true);
             }
             mousepressed = mouseState.LeftButton == ButtonState.Pressed && mouseState.LeftButton != ButtonState.Released;
 
@@ -1741,8 +1737,7 @@ namespace PractiseMusicAnd
             {
                 if (touch.State == TouchLocationState.Pressed)
                 {
-                    Vector2 ntf = touch.Position;
-                    force = teclaPulsada(ntf,true);
+                    force = teclaPulsada(touch.Position,true);
                 }
             }
 

@@ -164,8 +164,7 @@ namespace PractiseMusicAnd
             if (mouse.LeftButton == ButtonState.Pressed && !mousepressed)
             {
                 mousepressed = true;
-                Microsoft.Xna.Framework.Point mousePosition = mouse.Position;
-                Vector2 mousePos = mousePosition.ToVector2();
+                Vector2 mousePos = mouse.Position.ToVector2();
                 x = mousePos.X / ScalingFactor.X;
                 yy = mousePos.Y / ScalingFactor.Y;
                 if (x>10 && x<50 && yy>10 && yy<50)

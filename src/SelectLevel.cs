@@ -493,7 +493,7 @@ namespace PractiseMusicAnd
                             pressed = false;
 
                             float ScreenY = touchLocation.Position.Y / ScalingFactor.Y;
-                            float ScreenX = touchLocation.Position.X / ScalingFactor.X; ;
+                            float ScreenX = touchLocation.Position.X / ScalingFactor.X;
                             if (ScreenX > 10 && ScreenX < 50 && ScreenY > 10 && ScreenY < 50)
                             {
                                 return -1;
@@ -581,8 +581,7 @@ namespace PractiseMusicAnd
 
 
 
-            int retorn = 0;
-            retorn = GestioTeclat(maxlevel);
+            int retorn = GestioTeclat(maxlevel);
             if (retorn != 0)
             {
                 return retorn;

@@ -207,7 +207,7 @@ namespace PractiseMusicAnd
                     x = vector.X / ScalingFactor.X;
                     y = vector.Y / ScalingFactor.Y;
             }
-            mousepressed = (mousepressed && mouseState.LeftButton == ButtonState.Pressed) ? true : false;
+            mousepressed = mousepressed && mouseState.LeftButton == ButtonState.Pressed;
 
             // Zero doubles as "no input", so a tap exactly on x = 0 or y = 0 is ignored.
             if (x != 0 && y != 0){
