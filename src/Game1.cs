@@ -1794,21 +1794,21 @@ namespace PractiseMusicAnd
 
         void DrawCredits()
         {
-            Color crench = Color.ForestGreen;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            Color pulsingColor = Color.ForestGreen;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Scale);
             spriteBatch.Draw(PantallaCredits, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             spriteBatch.DrawString(spFontPetita, "Ver. " + appVersion, new Vector2(500, 74), Color.LightGoldenrodYellow);
 
-            CreditsButons.Draw(spriteBatch, crench, blank);
+            CreditsButons.Draw(spriteBatch, pulsingColor, blank);
             spriteBatch.DrawString(spFontPetita, "Ver. " + appVersion, new Vector2(500, 74), Color.LightGoldenrodYellow);
             spriteBatch.Draw(back, new Rectangle(10, 10, 40, 40), Color.White);
             spriteBatch.End();
         }
         void DrawFi()
         {
-            Color crench = Color.Chocolate;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            Color pulsingColor = Color.Chocolate;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Scale);
             spriteBatch.Draw(PantallaPrincipal, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             DrawUtils drawUtils = new DrawUtils (blank);
@@ -1821,16 +1821,16 @@ namespace PractiseMusicAnd
                 if (fase == Fase.guanya)
                 {
                     if (level < totalnivells)
-                        new DrawUtils().CenterText(Utils.GetString("NextLevel"), 180, spriteBatch, spFont, crench);
+                        new DrawUtils().CenterText(Utils.GetString("NextLevel"), 180, spriteBatch, spFont, pulsingColor);
                     else
-                        new DrawUtils().CenterText(Utils.GetString("reachedTop"), 180, spriteBatch, spFont, crench);
+                        new DrawUtils().CenterText(Utils.GetString("reachedTop"), 180, spriteBatch, spFont, pulsingColor);
                 }
                 else
-                    new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, crench);
+                    new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, pulsingColor);
             }
             else
             {
-                new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, crench);
+                new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, pulsingColor);
             }
             DrawPuntuacions();
             spriteBatch.DrawString(spFontPetita, song.Titol, new Vector2(10, 8), Color.Gray);
@@ -1843,9 +1843,9 @@ namespace PractiseMusicAnd
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Scale);
             spriteBatch.Draw(Inici, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             spriteBatch.Draw(back, new Rectangle(10, 10, 40, 40), Color.White);
-            Color crench = Color.Chocolate;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
-            BG.Draw(spriteBatch, crench, blank);
+            Color pulsingColor = Color.Chocolate;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            BG.Draw(spriteBatch, pulsingColor, blank);
             spriteBatch.End();
         }
 
@@ -1854,8 +1854,8 @@ namespace PractiseMusicAnd
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Scale);
             spriteBatch.Draw(Inici, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             Texture2D clau ;
-            Color crench = Color.Chocolate;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            Color pulsingColor = Color.Chocolate;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             if (claudesol == true)
             {
                 clau = claudeSol;
@@ -1867,7 +1867,7 @@ namespace PractiseMusicAnd
             spriteBatch.Draw(clau, new Vector2(700, 80), null, Color.Chocolate, (float)Math.Sin(tick * Math.PI / 90), new Vector2(clau.Width / 2, clau.Height / 2), 1f, SpriteEffects.None, 0f);
             
             
-            IniciButons.Draw(spriteBatch,crench, blank);
+            IniciButons.Draw(spriteBatch,pulsingColor, blank);
             
             spriteBatch.Draw(back, new Rectangle(10, 10, 40, 40), Color.White);
 
@@ -1899,8 +1899,8 @@ namespace PractiseMusicAnd
 
         void DrawPuntuacions()
         {
-            int numParConst = score + getTotalScore(numPartida);
-            spriteBatch.DrawString(spFontPetita, numParConst.ToString().PadLeft (6, '0'), new Vector2(630, 8), Color.Gray);
+            int puntuacioTotal = score + getTotalScore(numPartida);
+            spriteBatch.DrawString(spFontPetita, puntuacioTotal.ToString().PadLeft (6, '0'), new Vector2(630, 8), Color.Gray);
             spriteBatch.DrawString(spFontPetita, "+" + incrementpuntuacio.ToString(), new Vector2(500, 8), Color.ForestGreen);
 
             spriteBatch.DrawString(spFontPetita, song.To.tonica + "/" + song.To.menor, new Vector2(10, 220), Color.Gray);
@@ -2014,8 +2014,8 @@ namespace PractiseMusicAnd
         private void DrawPartitura()
         {
 
-            Color crench = Color.ForestGreen;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            Color pulsingColor = Color.ForestGreen;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Scale);
             spriteBatch.Draw(PantallaPartitura, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.9f);
             DrawClaus();
@@ -2028,7 +2028,7 @@ namespace PractiseMusicAnd
             if (!playing)
                 spriteBatch.DrawString(spFontPetita, Utils.GetString("Pause"), new Vector2(10, 32), Color.Red);
             
-            PlayButons.Draw(spriteBatch, crench, blank);
+            PlayButons.Draw(spriteBatch, pulsingColor, blank);
             spriteBatch.End();
         }
 
@@ -2063,14 +2063,14 @@ namespace PractiseMusicAnd
 
             void DrawEscales()
             {
-                Color crench = Color.ForestGreen;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+                Color pulsingColor = Color.ForestGreen;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null,Scale);
             spriteBatch.Draw(PantallaPrincipal, new Vector2(1,1), null, Color.White, 0f, new Vector2(1,1), 1f, SpriteEffects.None, 0.9f);
             DrawClaus();
             DrawLives();
-            int numParConst = score + getTotalScore(numPartida);
-            spriteBatch.DrawString(spFontPetita, numParConst.ToString().PadLeft(6, '0'), new Vector2(630, 8), Color.Gray);
+            int puntuacioTotal = score + getTotalScore(numPartida);
+            spriteBatch.DrawString(spFontPetita, puntuacioTotal.ToString().PadLeft(6, '0'), new Vector2(630, 8), Color.Gray);
             spriteBatch.DrawString(spFontPetita, "+" + incrementpuntuacio.ToString(), new Vector2(500, 8), Color.ForestGreen);
 
             if (song != null)
@@ -2093,13 +2093,13 @@ namespace PractiseMusicAnd
 
             }
             if (fase == Fase.guanyaEscales)
-                new DrawUtils().CenterText(Utils.GetString("welldone"), 180, spriteBatch, spFont, crench);
+                new DrawUtils().CenterText(Utils.GetString("welldone"), 180, spriteBatch, spFont, pulsingColor);
             if (fase == Fase.perdEscales)
-                new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, crench);
+                new DrawUtils().CenterText(Utils.GetString("GameOver"), 180, spriteBatch, spFont, pulsingColor);
             if (fase == Fase.escales && notesok.Count == 0)
             {
-                new DrawUtils().CenterText(Utils.GetString("PlayScale"), 40, spriteBatch, spFont, crench);
-                new DrawUtils().CenterText(song.Titol, 180, spriteBatch, spFont, crench);
+                new DrawUtils().CenterText(Utils.GetString("PlayScale"), 40, spriteBatch, spFont, pulsingColor);
+                new DrawUtils().CenterText(song.Titol, 180, spriteBatch, spFont, pulsingColor);
             }
             spriteBatch.End();
         }
@@ -2116,8 +2116,8 @@ namespace PractiseMusicAnd
 
         void DrawAjudaNotes()
         {
-            Color crench = Color.ForestGreen;
-            crench.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
+            Color pulsingColor = Color.ForestGreen;
+            pulsingColor.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             List<Nota> notesrandom = new List<Nota>();
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null,Scale);
             spriteBatch.Draw(PantallaPartitura, new Vector2(1,1), null, Color.White, 0f, new Vector2(1,1), 1f, SpriteEffects.None, 0.9f);
@@ -2150,7 +2150,7 @@ namespace PractiseMusicAnd
 
             new DrawUtils().CenterText(Utils.GetString("RememberNotes"), 330, spriteBatch, spFont, Color.Orange);
             
-            AjudaNotesButtons.Draw(spriteBatch, crench, blank);
+            AjudaNotesButtons.Draw(spriteBatch, pulsingColor, blank);
             spriteBatch.End();
         }
 

@@ -295,13 +295,13 @@ namespace PractiseMusicAnd
 	    	var espai = 70;
 	    	var r = new Random();
 	    	int[] notaCombinacio = new int[0];
-	    	int[] escala060 = {2,2,1,2,2,2,1};
+	    	int[] escalamajor = {2,2,1,2,2,2,1};
 	    	int[] escalamenor = {2,1,2,2,1,2,2};
 	    	int[] bluesPentagon ={3,2,1,1,3,2};
 	    	int[] pentagonaMajor = {2,2,3,2,3};
 	    	int[] pentagonmenor ={3,2,2,3,2 };
 	    	switch (tipusEscala){
-	    		case TipusEscala.Major:	notaCombinacio = escala060; break;
+	    		case TipusEscala.Major:	notaCombinacio = escalamajor; break;
 	    		case TipusEscala.Minor: notaCombinacio = escalamenor;break;
 	    		case TipusEscala.PentatonicaMajor: notaCombinacio = pentagonaMajor;break;
 	    		case TipusEscala.PentatonicaMenor: notaCombinacio = pentagonmenor;break;

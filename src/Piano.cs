@@ -56,10 +56,10 @@ namespace PractiseMusicAnd
         /// black keys.
         /// </summary>
         float[] teclesbaix = { 32, 138, 138, 242, 242, 346, 444, 444, 548, 548, 648, 648, 756 };
-        public Piano(int pveloctitat, ContentManager pContent)
+        public Piano(int pvelocitat, ContentManager pContent)
         {
             song = new MySong("sense titol","C");
-            velocitat = pveloctitat;
+            velocitat = pvelocitat;
             y = 0;
             musictools = new MusicTools(pContent);
             DoubleKbd = pContent.Load<Texture2D>("Images/doublekbd");
@@ -243,89 +243,89 @@ namespace PractiseMusicAnd
         }
         private Nota HandleKeyboard()
         {
-            Nota reteurn = null;
+            Nota retorn = null;
             if (keyZUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.Z))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 0, 4);
+                    retorn = new Nota(NotaAnglesa.C, 0, 4);
                 }
             }
             if (keySUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.S))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 1, 4);
+                    retorn = new Nota(NotaAnglesa.C, 1, 4);
                 }
             }
             if (keyXUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.X))
                 {
-                    reteurn = new Nota(NotaAnglesa.D, 0, 4);
+                    retorn = new Nota(NotaAnglesa.D, 0, 4);
                 }
             }
             if (keyDUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D))
                 {
-                    reteurn = new Nota(NotaAnglesa.D, 1, 4);
+                    retorn = new Nota(NotaAnglesa.D, 1, 4);
                 }
             }
             if (keyCUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.C))
                 {
-                    reteurn = new Nota(NotaAnglesa.E, 0, 4);
+                    retorn = new Nota(NotaAnglesa.E, 0, 4);
                 }
             }
             if (keyVUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.V))
                 {
-                    reteurn = new Nota(NotaAnglesa.F, 0, 4);
+                    retorn = new Nota(NotaAnglesa.F, 0, 4);
                 }
             }
             if (keyGUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.G))
                 {
-                    reteurn = new Nota(NotaAnglesa.F, 1, 4);
+                    retorn = new Nota(NotaAnglesa.F, 1, 4);
                 }
             }
             if (keyBUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.B))
                 {
-                    reteurn = new Nota(NotaAnglesa.G, 0, 4);
+                    retorn = new Nota(NotaAnglesa.G, 0, 4);
                 }
             }
             if (keyHUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.H))
                 {
-                    reteurn = new Nota(NotaAnglesa.G, 1, 4);
+                    retorn = new Nota(NotaAnglesa.G, 1, 4);
                 }
             }
             if (keyNUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.N))
                 {
-                    reteurn = new Nota(NotaAnglesa.A, 0, 4);
+                    retorn = new Nota(NotaAnglesa.A, 0, 4);
                 }
             }
             if (keyJUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.J))
                 {
-                    reteurn = new Nota(NotaAnglesa.A, 1, 4);
+                    retorn = new Nota(NotaAnglesa.A, 1, 4);
                 }
             }
             if (keyMUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.M))
                 {
-                    reteurn = new Nota(NotaAnglesa.B, 0, 4);
+                    retorn = new Nota(NotaAnglesa.B, 0, 4);
                 }
             }
             if (keyOemCommaUp)
@@ -333,98 +333,98 @@ namespace PractiseMusicAnd
                 // Comma and Q both give C5, so the two rows overlap on that note.
                 if (Keyboard.GetState().IsKeyDown(Keys.OemComma))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 0, 5);
+                    retorn = new Nota(NotaAnglesa.C, 0, 5);
                 }
             }
             if (keyQUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.Q))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 0, 5);
+                    retorn = new Nota(NotaAnglesa.C, 0, 5);
                 }
             }
             if (keyD2Up)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D2))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 1, 5);
+                    retorn = new Nota(NotaAnglesa.C, 1, 5);
                 }
             }
             if (keyWUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.W))
                 {
-                    reteurn = new Nota(NotaAnglesa.D, 0, 5);
+                    retorn = new Nota(NotaAnglesa.D, 0, 5);
                 }
             }
             if (keyD3Up)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D3))
                 {
-                    reteurn = new Nota(NotaAnglesa.D, 1, 5);
+                    retorn = new Nota(NotaAnglesa.D, 1, 5);
                 }
             }
             if (keyEUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.E))
                 {
-                    reteurn = new Nota(NotaAnglesa.E, 0, 5);
+                    retorn = new Nota(NotaAnglesa.E, 0, 5);
                 }
             }
             if (keyRUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.R))
                 {
-                    reteurn = new Nota(NotaAnglesa.F, 0, 5);
+                    retorn = new Nota(NotaAnglesa.F, 0, 5);
                 }
             }
             if (keyD5Up)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D5))
                 {
-                    reteurn = new Nota(NotaAnglesa.F, 1, 5);
+                    retorn = new Nota(NotaAnglesa.F, 1, 5);
                 }
             }
             if (keyTUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.T))
                 {
-                    reteurn = new Nota(NotaAnglesa.G, 0, 5);
+                    retorn = new Nota(NotaAnglesa.G, 0, 5);
                 }
             }
             if (keyD6Up)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D6))
                 {
-                    reteurn = new Nota(NotaAnglesa.G, 1, 5);
+                    retorn = new Nota(NotaAnglesa.G, 1, 5);
                 }
             }
             if (keyYUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.Y))
                 {
-                    reteurn = new Nota(NotaAnglesa.A, 0, 5);
+                    retorn = new Nota(NotaAnglesa.A, 0, 5);
                 }
             }
             if (keyD7Up)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.D7))
                 {
-                    reteurn = new Nota(NotaAnglesa.A, 1, 5);
+                    retorn = new Nota(NotaAnglesa.A, 1, 5);
                 }
             }
             if (keyUUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.U))
                 {
-                    reteurn = new Nota(NotaAnglesa.B, 0, 5);
+                    retorn = new Nota(NotaAnglesa.B, 0, 5);
                 }
             }
             if (keyIUp)
             {
                 if (Keyboard.GetState().IsKeyDown(Keys.I))
                 {
-                    reteurn = new Nota(NotaAnglesa.C, 0, 6);
+                    retorn = new Nota(NotaAnglesa.C, 0, 6);
                 }
             }
             // Key-up flags are refreshed after the checks so next frame can tell a new press from
@@ -455,7 +455,7 @@ namespace PractiseMusicAnd
             keyD7Up = !Keyboard.GetState().IsKeyDown(Keys.D7);
             keyUUp = !Keyboard.GetState().IsKeyDown(Keys.U);
             keyIUp = !Keyboard.GetState().IsKeyDown(Keys.I);
-            return reteurn;
+            return retorn;
         }
     }
 }
