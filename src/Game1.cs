@@ -875,7 +875,7 @@ namespace PractiseMusicAnd
             keySpacePressed = Keyboard.GetState().IsKeyDown(Keys.Space);
             // True only on the frame the button goes down, because mousepressed still holds the
             // previous frame.
-            bool mousereleased = (!mousepressed && mouseState.LeftButton == ButtonState.Pressed);
+            bool mousedown = (!mousepressed && mouseState.LeftButton == ButtonState.Pressed);
             mousepressed = mouseState.LeftButton == ButtonState.Pressed;
 
             Vector2 touchPosition = new Vector2(mouseState.Position.X, mouseState.Position.Y);
@@ -883,7 +883,7 @@ namespace PractiseMusicAnd
             // 340 button line.
             px = touchPosition.X/ScalingFactor.X;
             py = touchPosition.Y/ScalingFactor.Y;
-            if (mousereleased)
+            if (mousedown)
             {
                 delta = touchPosition - mousePrevPosition;
                 if (py > 340)

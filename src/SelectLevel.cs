@@ -20,7 +20,7 @@ namespace PractiseMusicAnd
         bool pressed;
         SpriteFont spFontPetita;
         SpriteFont spFont;
-        int y = 0;
+        int tick = 0;
 
         int totalnivells;
         float deltax = 0, deltadeltax = 0;
@@ -549,11 +549,11 @@ namespace PractiseMusicAnd
         /// </summary>
         public int Update(int maxlevel, Vector3 ScalingFactor, ref bool mousepressed, MouseState mouseState, GamePadState gState, bool isButtonAPressed)
         {
-            // y is a 0..180 degree phase used by Draw to pulse the label alpha.
-            y += 4;
-            if (y > 180)
+            // tick is a 0..180 degree phase used by Draw to pulse the label alpha.
+            tick += 4;
+            if (tick > 180)
             {
-                y = 0;
+                tick = 0;
             }
 
 
@@ -634,7 +634,7 @@ namespace PractiseMusicAnd
 
             Color c = Color.Chocolate;
             // Alpha follows sin over 0..180 degrees, giving a fade in and out from 0 to 255.
-            c.A = (byte)(Math.Sin(y * Math.PI / 180) * 255);
+            c.A = (byte)(Math.Sin(tick * Math.PI / 180) * 255);
             spriteBatch.Draw(PantallaNivell, new Vector2(1, 1), null, Color.White, 0f, new Vector2(1, 1), 1f, SpriteEffects.None, 0.90f);
 
             spriteBatch.Draw(back, new Rectangle(10, 10, 40, 40), Color.White);
