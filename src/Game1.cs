@@ -458,8 +458,8 @@ namespace PractiseMusicAnd
             // During gameplay, ComprobarResposta keeps these flags for edge detection instead.
             if (fase != Fase.joc && fase != Fase.practicarsong)
             {
-                mousepressed = mouseState.LeftButton == ButtonState.Pressed && mouseState.LeftButton != ButtonState.Released;
-                isButtonAPressed = gamepadState.Buttons.A == ButtonState.Pressed && gamepadState.Buttons.A != ButtonState.Released;
+                mousepressed = mouseState.LeftButton == ButtonState.Pressed;
+                isButtonAPressed = gamepadState.Buttons.A == ButtonState.Pressed;
 
             }
             gamepadState = GamePad.GetState(PlayerIndex.One);
@@ -1730,7 +1730,7 @@ namespace PractiseMusicAnd
                 mousepressed = false;
                 force = teclaPulsada(mouseState.Position.ToVector2(),true);
             }
-            mousepressed = mouseState.LeftButton == ButtonState.Pressed && mouseState.LeftButton != ButtonState.Released;
+            mousepressed = mouseState.LeftButton == ButtonState.Pressed;
 
             TouchCollection touchCollection = TouchPanel.GetState();
             foreach (TouchLocation touch in touchCollection)

@@ -97,7 +97,7 @@ namespace PractiseMusicAnd
                     valor = notaruixa.do_i;
                     break;
                 case 2:
-                    valor = (notaruixa.do_i);
+                    valor = notaruixa.do_i;
                     break;
                 case 3:
                     valor = notaruixa.re;
